@@ -84,7 +84,17 @@ namespace BluOSPlayer
                 while (true)
                 {
                     HttpListenerContext context = _http.GetContext();
-                    new Thread(() => Answer(context)) { IsBackground = true }.Start();
+                    new Thread(() =>
+                    {
+                        try
+                        {
+                            Answer(context);
+                        }
+                        catch (Exception) // a request it cannot read, or the player closed while a long-poll waited
+                        {
+                            context.Response.Abort();
+                        }
+                    }) { IsBackground = true }.Start();
                 }
             }
             catch (Exception) { } // closed

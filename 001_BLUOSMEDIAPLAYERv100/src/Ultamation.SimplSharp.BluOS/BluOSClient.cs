@@ -82,9 +82,9 @@ namespace Ultamation.SimplSharp.BluOS
                     lock (_reported)
                         _reported.Clear();
                     _etag = null;
-                    SetOnline(true);
                     if (UpdateDeviceInfo != null)
                         UpdateDeviceInfo(1);
+                    SetOnline(true);
                     while (true)
                     {
                         DateTime started = DateTime.UtcNow;
