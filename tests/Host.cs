@@ -32,6 +32,16 @@ public class Host
         });
     }
 
+    /// <summary>Starts the modules with NAMEORIP set to the player's address and waits for its first status.</summary>
+    public static Host Connect(string address, params string[] parameters)
+    {
+        List<string> all = new List<string>(parameters) { "NAMEORIP=" + address };
+        Host host = new Host(all.ToArray());
+        host.WaitFor("IS_OFFLINE_FB", "0");
+        host.WaitUntil(() => host.Last("NOW_PLAYING_LINE1$") != null, "the first status");
+        return host;
+    }
+
     public void Set(string name, string value) { Assert.True(Program.Set(Modules, name, value), name); }
 
     public void Pulse(string name)
