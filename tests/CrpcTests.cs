@@ -91,8 +91,13 @@ public class CrpcTests
             host.Set(Input, Frame(request.Substring(30)));
             Assert.Equal("Blue Train", (string)Answer(Messages(string.Concat(host.Values(Output))), 1)["result"]["Title"]);
 
+            // a piece with a bad header is dropped with what came before it, and the next message is answered
+            host.Set(Input, Frame(request.Substring(0, 30), 'c'));
+            host.Set(Input, "205e00zz" + request.Substring(30));
+            host.Set(Input, Frame(request));
+            Assert.Equal(2, Messages(string.Concat(host.Values(Output))).Count);
             host.Set(Input, Frame(Request(2, "MediaPlayer1.GetProperty", "{\"propName\":\"PropertiesSupported\"}")));
-            List<string> pieces = host.Values(Output).Skip(1).ToList();
+            List<string> pieces = host.Values(Output).Skip(2).ToList();
             Assert.Equal(new[] { 'c', 'e' }, pieces.Select(piece => piece[3]));
             Assert.All(pieces, piece => Assert.True(piece.Length <= 255));
             Assert.Contains("RepeatState", Answer(Messages(string.Concat(pieces)), 2)["result"]["PropertiesSupported"].ToJsonString());

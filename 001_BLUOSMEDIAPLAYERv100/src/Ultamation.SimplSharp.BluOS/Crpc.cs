@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -206,7 +207,12 @@ namespace Ultamation.SimplSharp.BluOS
                 _received += data;
                 while (_received.Length >= 8)
                 {
-                    int length = Convert.ToInt32(_received.Substring(6, 2), 16);
+                    int length;
+                    if (!int.TryParse(_received.Substring(6, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out length))
+                    {
+                        _received = _message = ""; // what came before a bad header is lost with it
+                        throw new FormatException("not a CRPC piece: " + data);
+                    }
                     if (_received.Length < 8 + length)
                         break;
                     _message += _received.Substring(8, length);

@@ -49,7 +49,10 @@ namespace Ultamation.SimplSharp.BluOS
             {
                 if (_lsdp == null)
                 {
-                    _lsdp = new UdpClient(new IPEndPoint(IPAddress.Parse(adapterAddress), LsdpPort)) { EnableBroadcast = true };
+                    _lsdp = new UdpClient { EnableBroadcast = true };
+                    // other programs on the processor listen on the same port
+                    _lsdp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                    _lsdp.Client.Bind(new IPEndPoint(IPAddress.Parse(adapterAddress), LsdpPort));
                     new Thread(Listen) { IsBackground = true }.Start();
                 }
             }
