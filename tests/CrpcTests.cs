@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
+using System.Threading;
 using BluOSPlayer;
 using Xunit;
 
@@ -101,6 +103,30 @@ public class CrpcTests
             Assert.Equal(new[] { 'c', 'e' }, pieces.Select(piece => piece[3]));
             Assert.All(pieces, piece => Assert.True(piece.Length <= 255));
             Assert.Contains("RepeatState", Answer(Messages(string.Concat(pieces)), 2)["result"]["PropertiesSupported"].ToJsonString());
+        }
+    }
+
+    [Fact]
+    public void AnEventWaitsUntilTheAnswerBeingSentIsWhole()
+    {
+        using (new Player("127.0.0.25", 11000, "Kitchen", false))
+        using (HttpClient app = new HttpClient())
+        {
+            Host host = Host.Connect("127.0.0.25");
+            host.Set(Input, Frame(Request(1, "MediaPlayer1.RegisterEvent", "{\"ev\":\"StateChanged\",\"handle\":\"sg\"}")));
+            // the player is changed from elsewhere while the first piece of a long answer goes out
+            host.Heard = (name, piece) =>
+            {
+                if (name != Output || piece[3] != 'c')
+                    return;
+                host.Heard = delegate { };
+                int sent = host.Values(Output).Count;
+                app.GetStringAsync("http://127.0.0.25:11000/Shuffle?state=1").Wait();
+                SpinWait.SpinUntil(() => host.Values(Output).Count > sent, 3000);
+            };
+            host.Set(Input, Frame(Request(2, "MediaPlayer1.GetProperty", "{\"propName\":\"PropertiesSupported\"}")));
+            host.WaitUntil(() => host.Values(Output).Any(piece => piece.Contains("\"ShuffleState\":1")), "the StateChanged event");
+            Assert.NotNull(Answer(Messages(string.Concat(host.Values(Output))), 2));
         }
     }
 

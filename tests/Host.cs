@@ -15,6 +15,9 @@ public class Host
     public readonly SplusObject[] Modules;
     private readonly List<KeyValuePair<string, string>> _outputs = new List<KeyValuePair<string, string>>();
 
+    /// <summary>Hears each output change on the thread that made it, once it is kept.</summary>
+    public Action<string, string> Heard = delegate { };
+
     static Host()
     {
         Environment.SetEnvironmentVariable("BLUOS_LSDP_ADDRESS", DiscoveryAddress);
@@ -29,6 +32,7 @@ public class Host
                 _outputs.Add(new KeyValuePair<string, string>(name, value));
                 Monitor.PulseAll(_outputs);
             }
+            Heard(name, value);
         });
     }
 

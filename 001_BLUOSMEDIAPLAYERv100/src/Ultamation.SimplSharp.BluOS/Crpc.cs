@@ -229,11 +229,12 @@ namespace Ultamation.SimplSharp.BluOS
             public void Send(JsonObject message)
             {
                 string json = message.ToJsonString();
-                for (int at = 0; at < json.Length; at += PieceLength)
-                {
-                    string piece = json.Substring(at, Math.Min(PieceLength, json.Length - at));
-                    _sendPiece("205" + (at + PieceLength >= json.Length ? "e" : "c") + "00" + piece.Length.ToString("x2") + piece);
-                }
+                lock (_sendPiece) // a message's pieces go out together: an event from the polling thread never lands inside an answer
+                    for (int at = 0; at < json.Length; at += PieceLength)
+                    {
+                        string piece = json.Substring(at, Math.Min(PieceLength, json.Length - at));
+                        _sendPiece("205" + (at + PieceLength >= json.Length ? "e" : "c") + "00" + piece.Length.ToString("x2") + piece);
+                    }
             }
         }
     }
