@@ -11,15 +11,12 @@ namespace Crestron.Logos.SplusObjects
 {
     public enum CrestronStringEncoding { eEncodingASCII, eEncodingUTF16 }
 
-    public enum StringEncoding { ASCII, UTF8, UTF16 }
-
     /// <summary>A SIMPL+ string: keeps at most its declared length and compares by text.</summary>
     public class CrestronString
     {
         private readonly int _maxLength;
         private string _value = "";
 
-        public CrestronString(StringEncoding encoding, int maxLength, SplusObject owner) : this(maxLength) { }
         public CrestronString(CrestronStringEncoding encoding, int maxLength, SplusObject owner) : this(maxLength) { }
         protected CrestronString(int maxLength) { _maxLength = maxLength; }
 

@@ -109,16 +109,16 @@ namespace CrestronModule_MEDIA_SERVER_MESSAGE_HANDLER_V1_0
     private void SENDMESSAGE (  SplusExecutionContext __context__ ) 
         { 
         CrestronString TEMP_MESSAGE;
-        TEMP_MESSAGE  = new CrestronString( StringEncoding.UTF8, 255, this ); 
+        TEMP_MESSAGE  = new CrestronString( CrestronStringEncoding.eEncodingASCII, 255, this ); 
         
         CrestronString TEMP_VERSION;
-        TEMP_VERSION  = new CrestronString( StringEncoding.UTF8, 150, this ); 
+        TEMP_VERSION  = new CrestronString( CrestronStringEncoding.eEncodingASCII, 150, this ); 
         
         CrestronString TEMP_TAG;
-        TEMP_TAG  = new CrestronString( StringEncoding.UTF8, 25, this ); 
+        TEMP_TAG  = new CrestronString( CrestronStringEncoding.eEncodingASCII, 25, this ); 
         
         CrestronString TEMP_SOURCE_SELECTED;
-        TEMP_SOURCE_SELECTED  = new CrestronString( StringEncoding.UTF8, 5, this ); 
+        TEMP_SOURCE_SELECTED  = new CrestronString( CrestronStringEncoding.eEncodingASCII, 5, this ); 
         
         
         
@@ -179,10 +179,10 @@ namespace CrestronModule_MEDIA_SERVER_MESSAGE_HANDLER_V1_0
  {
      _SplusNVRAM = new SplusNVRAM( this );
      
-     _SLASTMESSAGESENT  = new CrestronString( StringEncoding.UTF8, 255, this );
+     _SLASTMESSAGESENT  = new CrestronString( CrestronStringEncoding.eEncodingASCII, 255, this );
      _SDIRECTCONNECT  = new CrestronString[ 25 ];
      for( uint i = 0; i < 25; i++ )
-         _SDIRECTCONNECT [i] = new CrestronString( StringEncoding.UTF8, 150, this );
+         _SDIRECTCONNECT [i] = new CrestronString( CrestronStringEncoding.eEncodingASCII, 150, this );
          
      SEND_MESSAGE = new Crestron.Logos.SplusObjects.DigitalInput( SEND_MESSAGE__DigitalInput__, this );
      m_DigitalInputList.Add( SEND_MESSAGE__DigitalInput__, SEND_MESSAGE );
