@@ -77,19 +77,19 @@ namespace CrestronModule_MEDIA_SERVER_MESSAGE_HANDLER_V1_0
             try
             { 
                 SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);
-                ushort VALIDATION_RESULT = 0;
+                ushort SOURCE_INDEX = 0;
                 
                 
                 __context__.SourceCodeLine = 148;
                     
-                VALIDATION_RESULT = (ushort)( Functions.GetLastModifiedArrayIndex( __SignalEventArg__ ) ) ;
+                SOURCE_INDEX = (ushort)( Functions.GetLastModifiedArrayIndex( __SignalEventArg__ ) ) ;
                 __context__.SourceCodeLine = 150;
-                _SDIRECTCONNECT [ VALIDATION_RESULT]  .UpdateValue ( DIRECTCONNECT_FROM_DEVICE__DOLLAR__ [ VALIDATION_RESULT]  ) ; 
+                _SDIRECTCONNECT [ SOURCE_INDEX]  .UpdateValue ( DIRECTCONNECT_FROM_DEVICE__DOLLAR__ [ SOURCE_INDEX]  ) ; 
                 __context__.SourceCodeLine = 152;
-                if ( Functions.TestForTrue  ( ( Functions.Length( _SDIRECTCONNECT[ VALIDATION_RESULT ] ) )  ) ) 
+                if ( Functions.TestForTrue  ( ( Functions.Length( _SDIRECTCONNECT[ SOURCE_INDEX ] ) )  ) ) 
                     { 
                     __context__.SourceCodeLine = 155;
-                    if ( Functions.TestForTrue  ( ( Functions.BoolToInt( VALIDATION_RESULT == SOURCE_SELECTED  .UshortValue ))  ) ) 
+                    if ( Functions.TestForTrue  ( ( Functions.BoolToInt( SOURCE_INDEX == SOURCE_SELECTED  .UshortValue ))  ) ) 
                         { 
                         __context__.SourceCodeLine = 156;
                         SENDMESSAGE (  (SplusExecutionContext)__context__ ) ; 
