@@ -375,7 +375,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
             {
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);
                 __context__.SourceCodeLine = 159;
-                G_BLUOS.RecallPreset( (ushort) ( RECALL_PRESET__POUND__  .UshortValue)) ; 
+                G_BLUOS.RecallPreset( RECALL_PRESET__POUND__  .UshortValue ) ; 
                 
             }
             catch(Exception e) { ObjectCatchHandler(e); }
@@ -424,7 +424,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 				
 				__context__.SourceCodeLine = 168;
-				SUPERTEMP = (CrestronString)( CRPCOUT.ToString() );
+				SUPERTEMP = CRPCOUT.ToString();
 				__context__.SourceCodeLine = 169;
 				CRPC_FROM_DEVICE__DOLLAR__  .UpdateValue ( SUPERTEMP  ) ;
 			}
@@ -456,11 +456,11 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
 				Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 
 				__context__.SourceCodeLine = 177;
-				SUPERTEMP = (CrestronString)( G_BLUOS.SpPlayerName.ToString() );
+				SUPERTEMP = G_BLUOS.SpPlayerName.ToString();
 				__context__.SourceCodeLine = 178;
 				PLAYER_NAME__DOLLAR__  .UpdateValue ( SUPERTEMP  ) ;
 				__context__.SourceCodeLine = 179;
-				SUPERTEMP = (CrestronString)( G_BLUOS.SpPlayerIconUrl.ToString() );
+				SUPERTEMP = G_BLUOS.SpPlayerIconUrl.ToString();
 				__context__.SourceCodeLine = 180;
 				PLAYER_ICON_URL__DOLLAR__  .UpdateValue ( SUPERTEMP  ) ; 
 			}
@@ -496,7 +496,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 				
 				__context__.SourceCodeLine = 191;
-				VOLUME_FB__POUND__ .Value = (ushort) ( VAL ) ; 
+				VOLUME_FB__POUND__ .Value = VAL ; 
 			}
 			finally { ObjectFinallyHandler(); }
 			// END OF DELGATE METHOD
@@ -509,7 +509,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 				
 				__context__.SourceCodeLine = 192;
-				VOLUME_DB_FB__POUND__ .Value = (ushort) ( VAL ) ; 
+				VOLUME_DB_FB__POUND__ .Value = VAL ; 
 			}
 			finally { ObjectFinallyHandler(); }
 			// END OF DELGATE METHOD
@@ -522,7 +522,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
 				Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 				
 				__context__.SourceCodeLine = 193;
-				VOLUME_IS_FIXED_FB.Value = (ushort) ( STATE ) ; 
+				VOLUME_IS_FIXED_FB.Value = STATE ; 
 			}
 			finally { ObjectFinallyHandler(); }
 			// END OF DELGATE METHOD
@@ -535,7 +535,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
 				Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 				
 				__context__.SourceCodeLine = 194;
-				MUTE_ON_FB.Value = (ushort) ( STATE ) ; 
+				MUTE_ON_FB.Value = STATE ; 
 				__context__.SourceCodeLine = 194;
 				MUTE_OFF_FB.Value = (ushort) ( (1 - STATE) ) ; 
 			}
@@ -567,7 +567,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 
 				__context__.SourceCodeLine = 201;
-				SHUFFLE_ON_FB.Value = (ushort) ( STATE ) ; 
+				SHUFFLE_ON_FB.Value = STATE ; 
 				__context__.SourceCodeLine = 201;
 				SHUFFLE_OFF_FB.Value = (ushort) ( (1 - STATE) ) ; 
 			}
@@ -582,7 +582,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 				
 				__context__.SourceCodeLine = 202;
-				CURRENT_SECS_FB__POUND__ .Value = (ushort) ( VAL ) ; 
+				CURRENT_SECS_FB__POUND__ .Value = VAL ; 
 			}
 			finally { ObjectFinallyHandler(); }
 			// END OF DELGATE METHOD
@@ -595,7 +595,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 
 				__context__.SourceCodeLine = 203;
-				TOTAL_SECS_FB__POUND__ .Value = (ushort) ( VAL ) ; 
+				TOTAL_SECS_FB__POUND__ .Value = VAL ; 
 			}
 			finally { ObjectFinallyHandler(); }
 			// END OF DELGATE METHOD
@@ -608,7 +608,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 
 				__context__.SourceCodeLine = 205;
-				_TMP = (CrestronString)( STR.ToString() );
+				_TMP = STR.ToString();
 				__context__.SourceCodeLine = 205;
 				NOW_PLAYING_LINE1__DOLLAR__  .UpdateValue ( _TMP  ) ; 
 			}
@@ -623,7 +623,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 
 				__context__.SourceCodeLine = 206;
-				_TMP = (CrestronString)( STR.ToString() );
+				_TMP = STR.ToString();
 				__context__.SourceCodeLine = 206;
 				NOW_PLAYING_LINE2__DOLLAR__  .UpdateValue ( _TMP  ) ; 
 			}
@@ -638,7 +638,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 
 				__context__.SourceCodeLine = 207;
-				_TMP = (CrestronString)( STR.ToString() );
+				_TMP = STR.ToString();
 				__context__.SourceCodeLine = 207;
 				NOW_PLAYING_LINE3__DOLLAR__  .UpdateValue ( _TMP  ) ; 
 			}
@@ -653,7 +653,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
 				
 				__context__.SourceCodeLine = 208;
-				_TMP = (CrestronString)( STR.ToString() );
+				_TMP = STR.ToString();
 				__context__.SourceCodeLine = 208;
 				NOW_PLAYING_URL__DOLLAR__  .UpdateValue ( _TMP  ) ; 
 			}
@@ -670,7 +670,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
 			{
                 Crestron.Logos.SplusObjects.SplusExecutionContext __context__ = SplusFunctionMainStartCode();
 				__context__ .SourceCodeLine = 216;
-				IS_OFFLINE_FB.Value = (ushort) ( 1 ) ;
+				IS_OFFLINE_FB.Value = 1 ;
                 
 			// REGISTER CALLBACKS FOR EVENTS
 			// this is the method that C# code can call to send events to SIMPL+
@@ -717,7 +717,7 @@ namespace UserModule_BLUOS_MEDIA_PLAYER_V1_0_0
 			// INITIALISE BluOS class instance with port, adapter, name or IP, zone, language
 			// this method sends parameters to the C# UserModuleClass.
 			__context__ .SourceCodeLine = 243;
-			G_BLUOS.Initialise( (ushort) ( CRPCPORT.Value), (ushort) ( ADAPTER.Value), NAMEORIP.ToSimplSharpString() , (ushort) ( ZONE.Value), LANGUAGE.ToSimplSharpString() ) ; 
+			G_BLUOS.Initialise( CRPCPORT.Value, ADAPTER.Value, NAMEORIP.ToSimplSharpString() , ZONE.Value, LANGUAGE.ToSimplSharpString() ) ; 
 			}
 			catch(Exception e) { ObjectCatchHandler(e); }
             finally { ObjectFinallyHandler(); };

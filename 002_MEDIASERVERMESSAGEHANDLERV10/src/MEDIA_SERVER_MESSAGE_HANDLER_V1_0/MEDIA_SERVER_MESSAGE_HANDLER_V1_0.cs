@@ -43,7 +43,7 @@ namespace CrestronModule_MEDIA_SERVER_MESSAGE_HANDLER_V1_0
                 SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);
                 
                 __context__.SourceCodeLine = 136;
-                SENDMESSAGE (  (SplusExecutionContext)__context__ ) ; 
+                SENDMESSAGE (  __context__ ) ; 
             }
             catch(Exception __e__) { ObjectCatchHandler(__e__); }
             finally
@@ -92,7 +92,7 @@ namespace CrestronModule_MEDIA_SERVER_MESSAGE_HANDLER_V1_0
                     if ( Functions.TestForTrue  ( ( Functions.BoolToInt( SOURCE_INDEX == SOURCE_SELECTED  .UshortValue ))  ) ) 
                         { 
                         __context__.SourceCodeLine = 156;
-                        SENDMESSAGE (  (SplusExecutionContext)__context__ ) ; 
+                        SENDMESSAGE (  __context__ ) ; 
                         } 
                     
                     } 
@@ -111,15 +111,6 @@ namespace CrestronModule_MEDIA_SERVER_MESSAGE_HANDLER_V1_0
         CrestronString TEMP_MESSAGE;
         TEMP_MESSAGE  = new CrestronString( CrestronStringEncoding.eEncodingASCII, 255, this ); 
         
-        CrestronString TEMP_VERSION;
-        TEMP_VERSION  = new CrestronString( CrestronStringEncoding.eEncodingASCII, 150, this ); 
-        
-        CrestronString TEMP_TAG;
-        TEMP_TAG  = new CrestronString( CrestronStringEncoding.eEncodingASCII, 25, this ); 
-        
-        CrestronString TEMP_SOURCE_SELECTED;
-        TEMP_SOURCE_SELECTED  = new CrestronString( CrestronStringEncoding.eEncodingASCII, 5, this ); 
-        
         
         
         __context__.SourceCodeLine = 115;
@@ -127,7 +118,7 @@ namespace CrestronModule_MEDIA_SERVER_MESSAGE_HANDLER_V1_0
          ) ) )  ) ) 
             { 
             __context__.SourceCodeLine = 117;
-            TEMP_MESSAGE .UpdateValue ( _VALIDATOR . GenerateDirectConnectMessage ( VERSION__DOLLAR__ .ToString(), TAG__DOLLAR__ .ToString(), Functions.ItoA( (int)( SOURCE_SELECTED.UshortValue ) ) .ToString(), _SDIRECTCONNECT[ SOURCE_SELECTED  .UshortValue] .ToString() ) )  ; 
+            TEMP_MESSAGE .UpdateValue ( _VALIDATOR . GenerateDirectConnectMessage ( VERSION__DOLLAR__ .ToString(), TAG__DOLLAR__ .ToString(), Functions.ItoA( SOURCE_SELECTED.UshortValue ) .ToString(), _SDIRECTCONNECT[ SOURCE_SELECTED  .UshortValue] .ToString() ) )  ; 
             __context__.SourceCodeLine = 119;
             if ( Functions.TestForTrue  ( ( Functions.BoolToInt ( Functions.TestForTrue ( Functions.BoolToInt (TEMP_MESSAGE  != _SLASTMESSAGESENT )) && Functions.TestForTrue ( Functions.BoolToInt (TEMP_MESSAGE  != "")) ) )  ) ) 
                 { 
@@ -156,9 +147,9 @@ namespace CrestronModule_MEDIA_SERVER_MESSAGE_HANDLER_V1_0
             __context__.SourceCodeLine = 173;
             _SLASTMESSAGESENT  .UpdateValue ( ""  ) ; 
             __context__.SourceCodeLine = 175;
-            ushort __FN_FORSTART_VAL__1 = (ushort) ( 1 ) ;
-            ushort __FN_FOREND_VAL__1 = (ushort)24; 
-                    int __FN_FORSTEP_VAL__1 = (int)1; 
+            ushort __FN_FORSTART_VAL__1 = 1 ;
+            ushort __FN_FOREND_VAL__1 = 24; 
+                    int __FN_FORSTEP_VAL__1 = 1; 
                     for (I  = __FN_FORSTART_VAL__1; (__FN_FORSTEP_VAL__1 > 0)  ? ( (I  >= __FN_FORSTART_VAL__1) && (I  <= __FN_FOREND_VAL__1) ) : ( (I  <= __FN_FORSTART_VAL__1) && (I  >= __FN_FOREND_VAL__1) ) ; I  += (ushort)(__FN_FORSTEP_VAL__1))
                 
                 { 
